@@ -187,11 +187,11 @@ public void buynoads()
 		{
 
 			PlayerPrefs.SetInt("para", PlayerPrefs.GetInt("para") + 800000);
-			MenuAyar.instance.SatinAlimKontrol();
+			MenuControl.instance.SatinAlimKontrol();
 			PlayerPrefs.SetInt("alimvar", 1);
 
 			
-			MenuAyar.instance.LogPurchasedEvent(1, "gold", "80kgold", "dolar", 109.99);
+			MenuControl.instance.LogPurchasedEvent(1, "gold", "80kgold", "dolar", 109.99);
 
 			System.Collections.Generic.Dictionary<string, string> af2 = new System.Collections.Generic.Dictionary<string, string>();
 			af2.Add("af_currency", "USD");
@@ -206,11 +206,11 @@ public void buynoads()
 		{
 
 			PlayerPrefs.SetInt("para", PlayerPrefs.GetInt("para") + 187000);
-			MenuAyar.instance.SatinAlimKontrol();
+			MenuControl.instance.SatinAlimKontrol();
 			PlayerPrefs.SetInt("alimvar", 1);
 
 
-			MenuAyar.instance.LogPurchasedEvent(1, "gold", "187kgold", "dolar", 32.99);
+			MenuControl.instance.LogPurchasedEvent(1, "gold", "187kgold", "dolar", 32.99);
 
 			System.Collections.Generic.Dictionary<string, string> af2 = new System.Collections.Generic.Dictionary<string, string>();
 			af2.Add("af_currency", "USD");
@@ -224,10 +224,10 @@ public void buynoads()
 		{
 
 			PlayerPrefs.SetInt("para", PlayerPrefs.GetInt("para") + 25000);
-			MenuAyar.instance.SatinAlimKontrol();
+			MenuControl.instance.SatinAlimKontrol();
 			PlayerPrefs.SetInt("alimvar", 1);
 
-			MenuAyar.instance.LogPurchasedEvent(1, "gold", "25kgold", "dolar", 5.99);
+			MenuControl.instance.LogPurchasedEvent(1, "gold", "25kgold", "dolar", 5.99);
 			System.Collections.Generic.Dictionary<string, string> af2 = new System.Collections.Generic.Dictionary<string, string>();
 			af2.Add("af_currency", "USD");
 			af2.Add("af_revenue", "5.99");
@@ -239,10 +239,10 @@ public void buynoads()
 		{
 
 			PlayerPrefs.SetInt("para", PlayerPrefs.GetInt("para") + 50000);
-			MenuAyar.instance.SatinAlimKontrol();
+			MenuControl.instance.SatinAlimKontrol();
 			PlayerPrefs.SetInt("alimvar", 1);
 
-			MenuAyar.instance.LogPurchasedEvent(1, "gold", "50kgold", "dolar", 9.99);
+			MenuControl.instance.LogPurchasedEvent(1, "gold", "50kgold", "dolar", 9.99);
 			System.Collections.Generic.Dictionary<string, string> af2 = new System.Collections.Generic.Dictionary<string, string>();
 			af2.Add("af_currency", "USD");
 			af2.Add("af_revenue", "9.99");
@@ -254,10 +254,10 @@ public void buynoads()
 		{
 
 			PlayerPrefs.SetInt("para", PlayerPrefs.GetInt("para") + 120000);
-			MenuAyar.instance.SatinAlimKontrol();
+			MenuControl.instance.SatinAlimKontrol();
 			PlayerPrefs.SetInt("alimvar", 1);
 
-			MenuAyar.instance.LogPurchasedEvent(1, "gold", "120kgold", "dolar", 19.99);
+			MenuControl.instance.LogPurchasedEvent(1, "gold", "120kgold", "dolar", 19.99);
 			System.Collections.Generic.Dictionary<string, string> af2 = new System.Collections.Generic.Dictionary<string, string>();
 			af2.Add("af_currency", "USD");
 			af2.Add("af_revenue", "19.99");
@@ -267,9 +267,9 @@ public void buynoads()
 		}
 		else if (string.Equals(args.purchasedProduct.definition.id, PRODUCT_refill, System.StringComparison.Ordinal))
 		{
-			MenuAyar.instance.RefillFulle();
+			MenuControl.instance.RefillFulle();
 			PlayerPrefs.SetInt("alimvar", 1);
-			MenuAyar.instance.LogPurchasedEvent(1, "extra", "refill", "dolar", 1.99);
+			MenuControl.instance.LogPurchasedEvent(1, "extra", "refill", "dolar", 1.99);
 			System.Collections.Generic.Dictionary<string, string> af2 = new System.Collections.Generic.Dictionary<string, string>();
 			af2.Add("af_currency", "USD");
 			af2.Add("af_revenue", "1.99");
@@ -279,14 +279,14 @@ public void buynoads()
 		}
 		else if (string.Equals(args.purchasedProduct.definition.id, PRODUCT_starter, System.StringComparison.Ordinal))
 		{
-			PlayerPrefs.SetInt("Tufek1", 1);
+			PlayerPrefs.SetInt("silah1", 1);
 			PlayerPrefs.SetInt("starterpack", 1);
 			PlayerPrefs.SetInt("aktifsilah", 1);
 			PlayerPrefs.SetInt("para", PlayerPrefs.GetInt("para") + 3000);
 			PlayerPrefs.SetInt("alimvar", 1);
-			MenuAyar.instance.SatinAlimKontrol();
+			MenuControl.instance.SatinAlimKontrol();
 
-			MenuAyar.instance.LogPurchasedEvent(1, "pack", "starter", "dolar", 7.99);
+			MenuControl.instance.LogPurchasedEvent(1, "pack", "starter", "dolar", 7.99);
 			System.Collections.Generic.Dictionary<string, string> af2 = new System.Collections.Generic.Dictionary<string, string>();
 			af2.Add("af_currency", "USD");
 			af2.Add("af_revenue", "7.99");
@@ -296,14 +296,14 @@ public void buynoads()
 		}
 		else if (string.Equals(args.purchasedProduct.definition.id, PRODUCT_pro1, System.StringComparison.Ordinal))
 		{
-			PlayerPrefs.SetInt("Tufek2", 1);
+			PlayerPrefs.SetInt("silah2", 1);
 			PlayerPrefs.SetInt("aktifsilah", 2);
 			PlayerPrefs.SetInt("pro1", 1);
 			PlayerPrefs.SetInt("para", PlayerPrefs.GetInt("para") + 25000);
 			PlayerPrefs.SetInt("alimvar", 1);
-			MenuAyar.instance.SatinAlimKontrol();
+			MenuControl.instance.SatinAlimKontrol();
 
-			MenuAyar.instance.LogPurchasedEvent(1, "pack", "pro1", "dolar", 10.99);
+			MenuControl.instance.LogPurchasedEvent(1, "pack", "pro1", "dolar", 10.99);
 			System.Collections.Generic.Dictionary<string, string> af2 = new System.Collections.Generic.Dictionary<string, string>();
 			af2.Add("af_currency", "USD");
 			af2.Add("af_revenue", "10.99");
@@ -313,14 +313,14 @@ public void buynoads()
 		}
 		else if (string.Equals(args.purchasedProduct.definition.id, PRODUCT_pro2, System.StringComparison.Ordinal))
 		{
-			PlayerPrefs.SetInt("Tufek3", 1);
+			PlayerPrefs.SetInt("silah3", 1);
 			PlayerPrefs.SetInt("pro2", 1);
 			PlayerPrefs.SetInt("aktifsilah", 3);
 			PlayerPrefs.SetInt("para", PlayerPrefs.GetInt("para") + 60000);
 			PlayerPrefs.SetInt("alimvar", 1);
-			MenuAyar.instance.SatinAlimKontrol();
+			MenuControl.instance.SatinAlimKontrol();
 
-			MenuAyar.instance.LogPurchasedEvent(1, "pack", "pro2", "dolar", 64.99);
+			MenuControl.instance.LogPurchasedEvent(1, "pack", "pro2", "dolar", 64.99);
 			System.Collections.Generic.Dictionary<string, string> af2 = new System.Collections.Generic.Dictionary<string, string>();
 			af2.Add("af_currency", "USD");
 			af2.Add("af_revenue", "64.99");
@@ -331,10 +331,10 @@ public void buynoads()
 		else if (string.Equals(args.purchasedProduct.definition.id, PRODUCT_noads, System.StringComparison.Ordinal))
 		{
 			PlayerPrefs.SetInt("noads", 1);
-			MenuAyar.instance.SatinAlimKontrol();
+			MenuControl.instance.SatinAlimKontrol();
 			PlayerPrefs.SetInt("alimvar", 1);
 
-			MenuAyar.instance.LogPurchasedEvent(1, "extra", "noads", "dolar", 3.99);
+			MenuControl.instance.LogPurchasedEvent(1, "extra", "noads", "dolar", 3.99);
 			System.Collections.Generic.Dictionary<string, string> af2 = new System.Collections.Generic.Dictionary<string, string>();
 			af2.Add("af_currency", "USD");
 			af2.Add("af_revenue", "3.99");
@@ -347,9 +347,9 @@ public void buynoads()
 
 			PlayerPrefs.SetInt("para", PlayerPrefs.GetInt("para") + 332000);
 			PlayerPrefs.SetInt("alimvar", 1);
-			MenuAyar.instance.SatinAlimKontrol();
+			MenuControl.instance.SatinAlimKontrol();
 
-			MenuAyar.instance.LogPurchasedEvent(1, "gold", "332kgold", "dolar", 57.99);
+			MenuControl.instance.LogPurchasedEvent(1, "gold", "332kgold", "dolar", 57.99);
 			System.Collections.Generic.Dictionary<string, string> af2 = new System.Collections.Generic.Dictionary<string, string>();
 			af2.Add("af_currency", "USD");
 			af2.Add("af_revenue", "57.99");

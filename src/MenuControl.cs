@@ -138,7 +138,7 @@ public class MenuControl : MonoBehaviour {
 	}
 	public void ReklamKontrol()
 	{
-		if (PlayerPrefs.GetInt("Rek") == 0)
+		if (PlayerPrefs.GetInt("noads") == 0)
 		{
 			reklamaktif.SetActive(true);
 			reklampasif.SetActive(false);
@@ -389,6 +389,22 @@ public class MenuControl : MonoBehaviour {
 		{
 			Debug.LogError("Video failed to show");
 		}
+	}
+
+	public void SatinAlimKontrol()//Satin alimdan sonra para, silahlar ve reklam butonlari
+	{
+		SilahKontrol();
+		ReklamKontrol();
+	}
+
+	public void RefillFulle()//Refill paketi: menunun yeni durumu
+	{
+		SatinAlimKontrol();
+	}
+
+	public void LogPurchasedEvent(int adet, string tur, string urun, string paraBirimi, double fiyat)
+	{
+		Debug.Log("Purchased: " + adet + " " + tur + " " + urun + " " + fiyat + " " + paraBirimi);
 	}
 
 
