@@ -104,7 +104,6 @@ public static class Sahneler
         kontrol.etkilesimliKarakter = true;
         kontrol.walk = yol.Length > 0;
         kontrol.points = yol.Select((p, i) => Nokta(name + " yol" + i, p)).ToArray();
-        kontrol.startmod = bulletkontrol.StartMode.BeklemedenSonraYuruyerekGeriDon;
         kontrol.kan = Panel("kan");
         kontrol.BloodShadow = Panel("BloodShadow");
         kontrol.kanyayilma = Panel("kanyayilma");
@@ -129,6 +128,7 @@ public static class Sahneler
     {
         Oyun();
         var hedef = Karakter("Hedef", true, new Vector3(0, 0, 0), new Vector3(0, 0, 0), new Vector3(3, 0, 0));
+        hedef.startmod = bulletkontrol.StartMode.BeklemedenSonraYuruyerekGeriDon;
         var yabanci = Karakter("Yabanci", false, new Vector3(-4, 0, 2));
         var yolcu = Karakter("Yolcu", false, new Vector3(6, 0, 1));
         yolcu.gameObject.AddComponent<yuru>();

@@ -52,6 +52,8 @@ namespace UnityEngine
 
         public void SetActive(bool value) => activeSelf = value;
 
+        public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.activeSelf && o.name == name);
+
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
         public T AddComponent<T>() where T : Component, new()
@@ -125,7 +127,8 @@ namespace UnityEngine
                     Call(behaviour, "Update");
                 foreach (var behaviour in Live().Where(b => b.GetComponent<Animator>() != null))
                     Call(behaviour, "OnAnimatorIK");
-                foreach (var timer in timers.Where(t => t.due <= time).OrderBy(t => t.due).ToList())
+                // A timer falls due in the frame that reaches its time, give or take the clock's rounding.
+                foreach (var timer in timers.Where(t => t.due <= time + 1e-4).OrderBy(t => t.due).ToList())
                     if (timers.Remove(timer)) timer.run();
                 foreach (var agent in objects.Where(o => o.activeSelf).Select(o => o.GetComponent<NavMeshAgent>()).ToList())
                     agent?.Move(Step);
