@@ -183,13 +183,19 @@ public class BolumTests : SahneTesti
     [Fact]
     public void Rehine_BolumSurerkenOldurulur_KazanildiktanSonraKacar()
     {
-        Sahneler.Oyun();
-        var alan = Sahneler.Karakter("RehinAlan", true, V(0, 0, 0));
-        var rehine = Sahneler.Karakter("Rehine", false, V(1, 0, 0));
-        rehine.rehine = true;
-        var bolum = Sahneler.Bolum(1, alan, rehine);
-        bolum.RehineKurtarma = true;
-        bolum.BeklemeSuresi = 2;
+        (bulletkontrol alan, bulletkontrol rehine) RehineliBolum()
+        {
+            Sahneler.Oyun();
+            var alan = Sahneler.Karakter("RehinAlan", true, V(0, 0, 0));
+            var rehine = Sahneler.Karakter("Rehine", false, V(1, 0, 0));
+            rehine.rehine = true;
+            var bolum = Sahneler.Bolum(1, alan, rehine);
+            bolum.RehineKurtarma = true;
+            bolum.BeklemeSuresi = 2;
+            return (alan, rehine);
+        }
+
+        var (_, rehine) = RehineliBolum();
         Sure(1.9f);
         Assert.True(Anim(rehine).GetBool("Rehine"));
         Assert.False(Kaybedildi);
@@ -200,17 +206,14 @@ public class BolumTests : SahneTesti
 
         SceneManager.LoadScene("Scene");
         PlayerPrefs.SetFloat("dusmancan", 1);
-        Sahneler.Oyun();
-        alan = Sahneler.Karakter("RehinAlan", true, V(0, 0, 0));
-        rehine = Sahneler.Karakter("Rehine", false, V(1, 0, 0));
-        rehine.rehine = true;
-        bolum = Sahneler.Bolum(1, alan, rehine);
-        bolum.RehineKurtarma = true;
+        var (alan, kurtarilan) = RehineliBolum();
         Engine.Run(1);
         Vur(alan);
         Assert.True(Kazanildi);
-        Assert.Equal(0, Anim(rehine).GetInteger("Die"));
-        Assert.True(Anim(rehine).GetBool("Run"));
+        Assert.Equal(0, Anim(kurtarilan).GetInteger("Die"));
+        Assert.True(Anim(kurtarilan).GetBool("Run"));
+        Sure(2.1f);
+        Assert.Equal(0, Anim(kurtarilan).GetInteger("Die"));
     }
 
     [Fact]
@@ -341,7 +344,7 @@ public class BolumTests : SahneTesti
         Engine.Run(1);
         Vur(hedef);
         Assert.True(Kazanildi);
-        Sure(1.5f);
+        Assert.DoesNotContain("Zamanli olum", Cikti(() => Sure(1.5f)));
         oyun.BolumSonu(true);
         oyun.BolumSonu(false);
         Assert.False(Kaybedildi);
