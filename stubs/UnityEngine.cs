@@ -103,7 +103,7 @@ namespace UnityEngine
     public static class Engine
     {
         public const float Step = 0.02f;
-        public static double time { get; private set; }
+        static double time;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Timer> timers = new List<Timer>();
         static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
