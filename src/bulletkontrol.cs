@@ -381,8 +381,8 @@ public class bulletkontrol : AS_BulletHiter
                                             }
 
                                         // A target that walks back and arrives loses the level. A
-                                        // live bomb instead explodes after 2 s, unless a shot is
-                                        // in flight by then.
+                                        // live bomb instead explodes after 2 s, unless it is dead
+                                        // or a shot is in flight by then.
                                         case StartMode.BeklemedenSonraYuruyerekGeriDon:
                                             {
                                                 nav.speed = 0;
@@ -507,7 +507,7 @@ public class bulletkontrol : AS_BulletHiter
 
     void CanliBombaPatlasin()
     {
-        if (!bolumCont.mermiYolda)
+        if (canli && !bolumCont.mermiYolda)
         {
             oyunCont.PatlamaYap(transform.position);
             oyunCont.BolumSonu(false);
@@ -678,8 +678,8 @@ public class bulletkontrol : AS_BulletHiter
     public void kosmayabasla (Transform wh, float hizspeed)    
     {
         // Characters marked Kacmasin never flee. They stand still and either look surprised or
-        // face the player. Unless BosDuruyor is set, the level is lost after 6 s if no shot is in
-        // flight by then.
+        // face the player. Unless BosDuruyor is set, the level is lost after 6 s if the character
+        // is still alive and no shot is in flight by then.
         if (!Kacmasin)
         {
             if (canli == true)
@@ -697,7 +697,7 @@ public class bulletkontrol : AS_BulletHiter
                 
                     anim.SetBool("Run", true);
                     // The run animation starts at once, but the agent only gets its speed after
-                    // kosmayabaslamakicinbeklenenzaman.
+                    // kosmayabaslamakicinbeklenenzaman, and only if it is still alive.
                     Invoke("beklemedenSonraKos", kosmayabaslamakicinbeklenenzaman);
                
             }
@@ -777,7 +777,7 @@ public class bulletkontrol : AS_BulletHiter
 
     void playeriOldur()
     {
-        if (!bolumCont.mermiYolda)
+        if (canli && !bolumCont.mermiYolda)
         {
             StopAllCoroutines();
             if (karsiAtes)
@@ -793,7 +793,7 @@ public class bulletkontrol : AS_BulletHiter
 
     void beklemedenSonraKos ()
     {
-        if (!navmeshKapat)
+        if (!navmeshKapat && canli)
         {
             nav.speed = kosmahizi;
         }

@@ -93,14 +93,19 @@ public class BolumTests : SahneTesti
     }
 
     [Fact]
-    public void CanliBomba_GeriDonunce2SnSonraPatlar()
+    public void CanliBomba_GeriDonunce2SnSonraPatlar_ArayaOlumGirersePatlamaz()
     {
-        Sahneler.Oyun();
-        var bomba = Sahneler.Karakter("Bomba", true, V(0, 0, 0));
-        bomba.startmod = bulletkontrol.StartMode.BeklemedenSonraYuruyerekGeriDon;
-        bomba.CanliBomba = true;
-        Sahneler.Bolum(1, bomba).BeklemeSuresi = 0;
+        bulletkontrol BombaliBolum()
+        {
+            Sahneler.Oyun();
+            var bomba = Sahneler.Karakter("Bomba", true, V(0, 0, 0));
+            bomba.startmod = bulletkontrol.StartMode.BeklemedenSonraYuruyerekGeriDon;
+            bomba.CanliBomba = true;
+            Sahneler.Bolum(1, bomba).BeklemeSuresi = 0;
+            return bomba;
+        }
 
+        var bomba = BombaliBolum();
         Sure(9);
         Assert.False(Kaybedildi);
         var yer = bomba.transform.position;
@@ -109,6 +114,16 @@ public class BolumTests : SahneTesti
         Assert.True(Kaybedildi);
         Assert.Null(GameObject.Find("Bomba"));
         Yakin(yer, GameObject.Find("patlama(Clone)").transform.position);
+
+        SceneManager.LoadScene("Scene");
+        PlayerPrefs.SetFloat("dusmancan", 1);
+        var vurulan = BombaliBolum();
+        Sure(9);
+        Vur(vurulan);
+        Sure(1.5f);
+        Assert.True(Kazanildi);
+        Assert.NotNull(GameObject.Find("Bomba"));
+        Assert.Null(GameObject.Find("patlama(Clone)"));
     }
 
     [Fact]
@@ -136,6 +151,7 @@ public class BolumTests : SahneTesti
         Assert.True(Kazanildi);
         Sure(2.1f);
         Assert.NotNull(GameObject.Find("kanyayilma(Clone)"));
+        Yakin(V(0, 0, 0), hedef.transform.position); // the body does not run on
     }
 
     [Fact]
@@ -240,7 +256,7 @@ public class BolumTests : SahneTesti
     }
 
     [Fact]
-    public void Kacmasin_SaskinVeBosDuranOyuncuyuOldurmez()
+    public void Kacmasin_SaskinBosDuranVeOlenOyuncuyuOldurmez()
     {
         var oyun = Sahneler.Oyun();
         var hedef = Sahneler.Karakter("Hedef", true, V(0, 0, 0));
@@ -248,10 +264,14 @@ public class BolumTests : SahneTesti
         saskin.Kacmasin = saskin.Saskin = true;
         var bos = Sahneler.Karakter("Bos", false, V(8, 0, 0));
         bos.Kacmasin = bos.karsiAtes = bos.BosDuruyor = true;
-        Sahneler.Bolum(1, hedef, saskin, bos);
+        var olen = Sahneler.Karakter("Olen", true, V(12, 0, 0));
+        olen.Kacmasin = olen.karsiAtes = true;
+        Sahneler.Bolum(2, hedef, saskin, bos, olen);
         Engine.Run(1);
 
         Vur(hedef);
+        Vur(olen, head: true);
+        Vur(olen);
         Sure(7);
         Assert.True(Anim(saskin).GetBool("Sasirmak"));
         Assert.False(saskin.muzzle.isPlaying);
