@@ -86,7 +86,7 @@ static class Program
         var hedef = adamlar.First(a => a.name == vurulan);
         Adim((head ? "Head shot at " : "Body shot at ") + vurulan);
         var vurus = new RaycastHit { point = hedef.transform.position + new Vector3(0, head ? 1.7f : 1.2f, 0), normal = new Vector3(0, 0, -1) };
-        hedef.OnHit(vurus, new AS_Bullet { pointShoot = oyunkontrol.instance.playerLookPosition, head = head });
+        hedef.OnHit(vurus, new AS_Bullet { head = head });
         adamlar.First(a => a.name == "Yolcu").GetComponent<yuru>().Kos(); // the passenger is told to run off
         Engine.Run(100);
         var oyun = oyunkontrol.instance;

@@ -103,9 +103,7 @@ public class BolumAyarlari : MonoBehaviour
             }
             else
             {
-                GameObject asdssd = Instantiate(new GameObject("dd"+hedefno));
-
-                hedefler.Add(asdssd);
+                hedefler.Add(Instantiate(new GameObject("dd"+hedefno)));
             }
         }
       

@@ -157,8 +157,6 @@ public class MenuControl : MonoBehaviour {
 		ses.PlayOneShot(butonses);
 		PlayerPrefs.SetInt("aktifsilah", silahno);
 
-		string ste = silahno + "";
-		string stegucu = silahno + "gucu";
 		PlayerPrefs.SetFloat("scr", scr.verticalNormalizedPosition);
 		SilahKontrol();
 

@@ -518,8 +518,6 @@ public class bulletkontrol : AS_BulletHiter
 
     public override void OnHit(RaycastHit hit, AS_Bullet bullet)
     {
-        float mesafe = Vector3.Distance(bullet.pointShoot, hit.point);
-
         anim.speed = 1;
         if (canli == true)
         {
@@ -603,8 +601,7 @@ public class bulletkontrol : AS_BulletHiter
     void kanyay()
     {
 
-        Vector3 vct = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-        GameObject kanyuvar= Instantiate(kanyayilma, vct, kanyayilma.transform.rotation);
+        Instantiate(kanyayilma, transform.position, kanyayilma.transform.rotation);
         
     }
 
@@ -613,7 +610,7 @@ public class bulletkontrol : AS_BulletHiter
 
         // The height is fixed at 1 here, while kanyay uses the character's own height.
         Vector3 vct = new Vector3(transform.position.x, 1, transform.position.z);
-        GameObject kanyuvar = Instantiate(kanyayilma, vct, kanyayilma.transform.rotation);
+        Instantiate(kanyayilma, vct, kanyayilma.transform.rotation);
 
     }
 

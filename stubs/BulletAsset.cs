@@ -1,5 +1,5 @@
 // Stand-in for the bullet-camera asset: its bullets call OnHit on the AS_BulletHiter they hit, with
-// the hit and the bullet (where it was fired from, and whether it struck the head).
+// the hit and the bullet (whether it struck the head).
 using UnityEngine;
 
 public class AS_BulletHiter : MonoBehaviour
@@ -9,6 +9,5 @@ public class AS_BulletHiter : MonoBehaviour
 
 public class AS_Bullet
 {
-    public Vector3 pointShoot;
     public bool head;
 }

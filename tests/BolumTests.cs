@@ -17,7 +17,7 @@ public class BolumTests : SahneTesti
     static void Yakin(Vector3 beklenen, Vector3 olan) => Assert.True(Vector3.Distance(beklenen, olan) < 0.01f, beklenen + " != " + olan);
 
     static void Vur(bulletkontrol adam, bool head = false) =>
-        adam.OnHit(new RaycastHit { point = adam.transform.position, normal = V(0, 0, -1) }, new AS_Bullet { pointShoot = V(0, 10, -40), head = head });
+        adam.OnHit(new RaycastHit { point = adam.transform.position, normal = V(0, 0, -1) }, new AS_Bullet { head = head });
 
     static Animator Anim(bulletkontrol adam) => adam.GetComponent<Animator>();
 
