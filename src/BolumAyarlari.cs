@@ -217,11 +217,10 @@ public class BolumAyarlari : MonoBehaviour
 
     public void EsyaDegistirmeYeri()
     {
-        Vector3 localPos=new Vector3(0,0,0);
         // Reparent first, then zero the local pose so the item snaps onto yeniParent.
         DegisecekEsya.transform.parent = yeniParent;
-        DegisecekEsya.transform.localPosition = localPos;
-        DegisecekEsya.transform.localRotation = Quaternion.Euler(0f,0f,0f);
+        DegisecekEsya.transform.localPosition = Vector3.zero;
+        DegisecekEsya.transform.localRotation = Quaternion.identity;
     }
 
     public void AdamlarbeklemesiBitti()

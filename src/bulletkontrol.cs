@@ -552,7 +552,7 @@ public class bulletkontrol : AS_BulletHiter
                         Instantiate(kan, hit.point, Quaternion.identity);
                         GameObject gk = Instantiate(BloodShadow, hit.point, Quaternion.FromToRotation(-Vector3.forward, hit.normal));
                         gk.transform.parent = ShadowTransform;
-                        gk.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
+                        gk.transform.rotation = Quaternion.identity;
                         kanGolgesi = gk;
                         oyunCont.lookPos = transform.position;
                         Invoke("kanyay", 2f);
@@ -570,7 +570,7 @@ public class bulletkontrol : AS_BulletHiter
                 Instantiate(kan, hit.point, Quaternion.identity);
                 GameObject gk = Instantiate(BloodShadow, hit.point, Quaternion.FromToRotation(-Vector3.forward, hit.normal));
                 gk.transform.parent = ShadowTransform;
-                gk.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
+                gk.transform.rotation = Quaternion.identity;
                 kanGolgesi = gk;
                 oyunCont.lookPos = transform.position;
                 Invoke("kanyay", 2f);
