@@ -131,7 +131,7 @@ public class MenuControl : MonoBehaviour {
 		dusmankim = PlayerPrefs.GetInt("dusmankim");
 		gorevne = PlayerPrefs.GetString("gorevne");
 		gorevresmi.sprite = Dusmanlar[dusmankim];
-		gorevtext.text ="" + gorevne;
+		gorevtext.text = gorevne;
 		
 		SilahKontrol();
 		ReklamKontrol();
@@ -167,8 +167,7 @@ public class MenuControl : MonoBehaviour {
 	public void SilahKontrol()//****FIRLATACAK SİLAHIN GUCUNU ÇAGIRMAMIZ GEREKLI
 	{
 		int aktifsilah = PlayerPrefs.GetInt("aktifsilah");
-		string ste = aktifsilah + "";
-		string stegucu = ste + "gucu";
+		string stegucu = aktifsilah + "gucu";
 
 		PlayerPrefs.SetFloat("aktifdamage", PlayerPrefs.GetFloat(stegucu) + aktifsilah);
 		for (int i = 0; i < silahFiyatlari.Length; i++)// ******SİLAHLARIN FİYATLARINI  ALIR BURADA
@@ -187,15 +186,12 @@ public class MenuControl : MonoBehaviour {
 		}
 
 
-		string sti = "silah";
 		paratext.text = "" + PlayerPrefs.GetInt("para");
 		paratext2.text = "" + PlayerPrefs.GetInt("para");
 		missionkac.text = "MISSION "+ PlayerPrefs.GetInt("level");
 		wideoodultext.text = "Do you want to watch video for " + videoOdulparasi + " gold";
 		for (int i = 0; i < silahSec.Length; i++)// Aktif ve pasif silah isaretleri
 		{
-			string st = i + "";
-			string sti2 = sti + st;
 			if (i == aktifsilah)
 			{
 				silahAktif[i].SetActive(true);
@@ -207,7 +203,7 @@ public class MenuControl : MonoBehaviour {
 			else
 			{
 				silahAktif[i].SetActive(false);
-				if (PlayerPrefs.GetInt(sti2) == 0)
+				if (PlayerPrefs.GetInt("silah" + i) == 0)
 				{
 					silahAl[i].SetActive(true);
 					silahSec[i].SetActive(false);
@@ -312,10 +308,7 @@ public class MenuControl : MonoBehaviour {
 		if (PlayerPrefs.GetInt("para") >= silahFiyatlari[no])
 		{
 			PlayerPrefs.SetInt("para", PlayerPrefs.GetInt("para") - silahFiyatlari[no]);
-			string st = "silah";
-			string steno = no + "";
-			string sileno = st + steno;
-			PlayerPrefs.SetInt(sileno, 1);
+			PlayerPrefs.SetInt("silah" + no, 1);
 
 			PlayerPrefs.SetInt("aktifsilah", no);
 
