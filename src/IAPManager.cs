@@ -50,7 +50,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 		{
 			return;
 		}
-		ConfigurationBuilder configurationBuilder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+		ConfigurationBuilder configurationBuilder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance(), new IPurchasingModule[0]);
 		configurationBuilder.AddProduct(PRODUCT_800, ProductType.Consumable);
 		configurationBuilder.AddProduct(PRODUCT_187, ProductType.Consumable);
 		configurationBuilder.AddProduct(PRODUCT_25, ProductType.Consumable);
@@ -155,7 +155,8 @@ public void buynoads()
 		}
 		else if (Application.platform != RuntimePlatform.IPhonePlayer && Application.platform != RuntimePlatform.OSXPlayer)
 		{
-			Debug.Log("RestorePurchases FAIL. Not supported on this platform. Current = " + Application.platform);
+			RuntimePlatform platform = Application.platform;
+			Debug.Log("RestorePurchases FAIL. Not supported on this platform. Current = " + platform);
 		}
 		else
 		{

@@ -186,12 +186,15 @@ public class MenuControl : MonoBehaviour {
 		}
 
 
+		string sti = "silah";
 		paratext.text = "" + PlayerPrefs.GetInt("para");
 		paratext2.text = "" + PlayerPrefs.GetInt("para");
 		missionkac.text = "MISSION "+ PlayerPrefs.GetInt("level");
 		wideoodultext.text = "Do you want to watch video for " + videoOdulparasi + " gold";
 		for (int i = 0; i < silahSec.Length; i++)// Aktif ve pasif silah isaretleri
 		{
+			string st = i + "";
+			string sti2 = sti + st;
 			if (i == aktifsilah)
 			{
 				silahAktif[i].SetActive(true);
@@ -203,7 +206,7 @@ public class MenuControl : MonoBehaviour {
 			else
 			{
 				silahAktif[i].SetActive(false);
-				if (PlayerPrefs.GetInt("silah" + i) == 0)
+				if (PlayerPrefs.GetInt(sti2) == 0)
 				{
 					silahAl[i].SetActive(true);
 					silahSec[i].SetActive(false);
@@ -308,7 +311,10 @@ public class MenuControl : MonoBehaviour {
 		if (PlayerPrefs.GetInt("para") >= silahFiyatlari[no])
 		{
 			PlayerPrefs.SetInt("para", PlayerPrefs.GetInt("para") - silahFiyatlari[no]);
-			PlayerPrefs.SetInt("silah" + no, 1);
+			string st = "silah";
+			string steno = no + "";
+			string sileno = st + steno;
+			PlayerPrefs.SetInt(sileno, 1);
 
 			PlayerPrefs.SetInt("aktifsilah", no);
 
